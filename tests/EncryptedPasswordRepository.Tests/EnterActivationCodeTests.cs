@@ -44,9 +44,7 @@ namespace EncryptedPasswordRepository.Tests
 		{
 			foreach (string code in new[] { "FIRST", "SECOND", "THIRD" })
 			{
-				bool driverClosed;
-				Assert.Equal(new[] { Saved }, Activate(" " + code + " ", configPath, out driverClosed));
-				Assert.True(driverClosed);
+				AssertActivate(" " + code + " ", configPath, Saved, true);
 			}
 			XmlDocument doc = new XmlDocument();
 			doc.Load(configPath);
@@ -63,24 +61,23 @@ namespace EncryptedPasswordRepository.Tests
 		{
 			string before = File.ReadAllText(configPath);
 			string path = missingFile ? configPath + ".missing" : configPath;
-			bool driverClosed;
-			Assert.Equal(new[] { message }, Activate(code, path, out driverClosed));
-			Assert.False(driverClosed);
+			AssertActivate(code, path, message, false);
 			Assert.Equal(before, File.ReadAllText(configPath));
 			Assert.False(File.Exists(configPath + ".missing"));
 		}
 
-		private static List<string> Activate(string code, string path, out bool driverClosed)
+		/// <summary>
+		/// Clicks Activate with the given code and checks the one message shown and whether the driver form closed.
+		/// </summary>
+		private static void AssertActivate(string code, string path, string message, bool driverClosed)
 		{
-			bool closed = false;
 			List<string> messages = OnShownDialog(path, (dialog, driver) =>
 			{
 				Find(dialog, "txtActivationCode").Text = code;
 				((Button)Find(dialog, "btnActivate")).PerformClick();
-				closed = driver.IsDisposed;
+				Assert.Equal(driverClosed, driver.IsDisposed);
 			});
-			driverClosed = closed;
-			return messages;
+			Assert.Equal(new[] { message }, messages);
 		}
 
 		/// <summary>
