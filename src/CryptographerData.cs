@@ -78,7 +78,7 @@ namespace EncryptedPasswordRepository
 		{
             // Store Byte Array of string
 			byte[] inputByteArray = 
-				ASCIIEncoding.ASCII.GetBytes(toBeEncrypted);
+				UTF8Encoding.UTF8.GetBytes(toBeEncrypted);
 
 			//Encrypts the data and stores it in a Byte Array
             byte[] ivForCBC = des3.CreateEncryptor().TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
@@ -102,8 +102,8 @@ namespace EncryptedPasswordRepository
 			//Decrypts the data and stores it in a Byte Array
             byte[] cipherBytes = des3.CreateDecryptor().TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
 
-			//Decode to ascii from string type.
-			return ASCIIEncoding.ASCII.GetString(cipherBytes);
+			//Decode to UTF-8 from string type.
+			return UTF8Encoding.UTF8.GetString(cipherBytes);
 		}
 		#endregion
 	}

@@ -13,6 +13,8 @@ namespace EncryptedPasswordRepository.Tests
 			CryptographerData byDefault = new CryptographerData();
 			CryptographerData byPartial = new CryptographerData("partial");
 			AssertRoundTrips(byDefault.GetEncryptedText, byDefault.GetDecryptedText, byPartial.GetEncryptedText, byPartial.GetDecryptedText);
+			//A password with accented letters keeps them
+			Assert.Equal("P\u00e4ssw\u00f6rd", byDefault.GetDecryptedText(byDefault.GetEncryptedText("P\u00e4ssw\u00f6rd")));
 		}
 
 		[Fact]
