@@ -81,10 +81,10 @@ namespace EncryptedPasswordRepository
 				UTF8Encoding.UTF8.GetBytes(toBeEncrypted);
 
 			//Encrypts the data and stores it in a Byte Array
-            byte[] ivForCBC = des3.CreateEncryptor().TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
+            byte[] encryptedBytes = des3.CreateEncryptor().TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
 
 			//Now take the encrypted bytes and convert to 64 bit string.
-			return Convert.ToBase64String(ivForCBC);
+			return Convert.ToBase64String(encryptedBytes);
 		}
 		#endregion
 
@@ -100,10 +100,10 @@ namespace EncryptedPasswordRepository
 			byte[] inputByteArray = Convert.FromBase64String(toBeDecrypted);
 			
 			//Decrypts the data and stores it in a Byte Array
-            byte[] cipherBytes = des3.CreateDecryptor().TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
+            byte[] decryptedBytes = des3.CreateDecryptor().TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
 
 			//Decode to UTF-8 from string type.
-			return UTF8Encoding.UTF8.GetString(cipherBytes);
+			return UTF8Encoding.UTF8.GetString(decryptedBytes);
 		}
 		#endregion
 	}
